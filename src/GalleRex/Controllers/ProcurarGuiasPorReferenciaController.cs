@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using GalleRex.GalleRex.Data;
+using GalleRex.Models;
+using GarbeTix.ZalvaBex.Data;
+using System.Security.Claims;
+
+namespace GalleRex.Controllers
+{
+    [Route("VELMERIX/api/v1/[controller]")]
+    public class ProcurarGuiasPorReferenciaController : ControllerBase
+    {
+        [HttpGet]
+        public JsonResult Get()
+        {
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+        }
+        [HttpGet("{id}")]
+        public JsonResult Get(int? id)
+        {
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+        }
+        // POST: VELMERIX/api/v1/ProcurarGuiasPorReferencia
+        [Authorize(AuthenticationSchemes = JwtBearerDefaults.AuthenticationScheme)]
+        [HttpPost]
+        public JsonResult Post([FromBody]EntradaDados valores, [FromServices] GuiasIPTUDAO guiasIPTUDAO)
+        {
+            string objTeste = valores.referencia;
+            // The string is validated before parsing, so blank input gets a 400 instead of a parse
+            // exception.
+            if (string.IsNullOrWhiteSpace(objTeste))
+            {
+                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+
+            }
+
+            // int.Parse throws on non-numeric or out-of-range input such as "12a" or
+            // "99999999999", which ends the request as an unhandled error, not a 400.
+            IEnumerable<GuiasIPTU> listaGuiasIPTU = guiasIPTUDAO.ProcurarGuiasPorReferencia(int.Parse(objTeste),valores.parcela, valores.tiporetorno);
+
+            if (listaGuiasIPTU == null)
+            {
+                // A null result maps to 204 and its body is not delivered.
+                return new JsonResult(new GuiasIPTU()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+            }
+
+            return new JsonResult(listaGuiasIPTU) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+
+        }
+
+        // Modelo de dados de envio. (Método POST)
+        public class EntradaDados
+        {
+            /// <summary>
+            /// Sent as a string but parsed to an int, so only plain integer text is accepted.
+            /// </summary>
+            public string referencia { get; set; }
+            public int? parcela { get; set; }
+            public string tiporetorno { get; set; }
+        }
+
+
+    }
+}

@@ -1,4 +1,3 @@
-using GalleRex.GalleRex.Auxiliares;
 using GalleRex.GalleRex.Data;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Authorization;

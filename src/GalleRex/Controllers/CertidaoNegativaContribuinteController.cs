@@ -1,4 +1,3 @@
-using GalleRex.GalleRex.Auxiliares;
 using GalleRex.GalleRex.Data;
 using GalleRex.GalleRex.Models;
 using Microsoft.AspNetCore.Http;

@@ -31,7 +31,12 @@ namespace GalleRex.GalleRex.Data
             _converter = converter;
         }
 
-        public IEnumerable<CertidaoNegativaContribuinte> EmitirCertidaoNegativaContribuinte(string cpfcnpj, string tipoRetorno = "pdf")
+        /// <summary>
+        /// nomeMetodo and modelo let CertidaoAtividadeDAO issue its certificate through the same
+        /// flow.
+        /// </summary>
+        public IEnumerable<CertidaoNegativaContribuinte> EmitirCertidaoNegativaContribuinte(string cpfcnpj, string tipoRetorno = "pdf",
+            string nomeMetodo = "EmitirCertidaoNegativaContribuinte", string modelo = "Auxiliares/CertidaoNegativaContribuinte.html")
         {
             FENRIDEXClientesDAO fenriDexClientesDAO = new FENRIDEXClientesDAO(_configuration);
             var ClienteSistema = fenriDexClientesDAO.ProcurarCliente(1);
@@ -39,7 +44,7 @@ namespace GalleRex.GalleRex.Data
             if (ClienteSistema != null)
             {
                 FENRIDEXMetodosDAO fenriDexMetodosDAO = new FENRIDEXMetodosDAO(_configuration);
-                var metodo = fenriDexMetodosDAO.ProcurarMedodo("EmitirCertidaoNegativaContribuinte");
+                var metodo = fenriDexMetodosDAO.ProcurarMedodo(nomeMetodo);
 
                 if (metodo != null)
                 {
@@ -60,7 +65,7 @@ namespace GalleRex.GalleRex.Data
 
                             // The document holds both HTML and PDF at this point. The format
                             // checks below then clear the one not asked for.
-                            certidao.Documento = GerarDocumentos(certidao, @"Auxiliares\CertidaoNegativaContribuinte.html");
+                            certidao.Documento = GerarDocumentos(certidao, modelo);
 
                             // A tipoRetorno other than "html" or "pdf" matches neither branch and
                             // returns both bodies. A null tipoRetorno throws on ToLower.

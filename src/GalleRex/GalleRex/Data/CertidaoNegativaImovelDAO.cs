@@ -68,7 +68,7 @@ namespace GalleRex.GalleRex.Data
                             }
 
 
-                            certidao.Documento = GerarDocumentos(certidao, @"Auxiliares\CertidaoNegativaImovel.html");
+                            certidao.Documento = GerarDocumentos(certidao, @"Auxiliares/CertidaoNegativaImovel.html");
 
                             // A tipoRetorno other than "html" or "pdf" leaves both bodies set. A
                             // null tipoRetorno throws on ToLower.

@@ -4,6 +4,7 @@ using HtmlAgilityPack;
 using GarbeTix.ZalvaBex;
 using GarbeTix.ZalvaBex.Models;
 using GarbeTix.ZalvaBex.FENRIDEXUtil;
+using GarbeTix.ZalvaBex.Data;
 using System;
 using System.Collections.Generic;
 using System.Data.Odbc;
@@ -73,13 +74,13 @@ namespace GalleRex.GalleRex.Data
                             // line.
                             boleto.CodigoFebraban = new FENRIDEXCodigoFebraban(boleto.Valor, boleto.Vencimento, boleto.Convenio, boleto.NossoNumero, boleto.CPFCNPJ, boleto.Parcela);
                             boleto.CodigoFebraban.CalcularCodigoBarras();
-                            // Only the SemCobrancaRegistrada collection type gets a real line and
+                            // Only the FEBRABAN collection type gets a real line and
                             // barcode. Every other type prints a fixed "COBRANCA NAO SUPORTADA"
                             // text.
-                            boleto.RepresentacaoNumerica = boleto.TipoCobranca != TipoCobranca.SemCobrancaRegistrada ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.LinhaDigitavel;
-                            boleto.CodigoBarras = boleto.TipoCobranca != TipoCobranca.SemCobrancaRegistrada ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.Codigobarras;
+                            boleto.RepresentacaoNumerica = boleto.TipoCobranca != FENRIDEXTipoCobranca.FEBRABAN ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.LinhaDigitavel;
+                            boleto.CodigoBarras = boleto.TipoCobranca != FENRIDEXTipoCobranca.FEBRABAN ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.Codigobarras;
                             // The boleto template is cached per instance after the first read.
-                            boleto.Documento = GerarDocumentos(boleto, @"Auxiliares\boleto.html");
+                            boleto.Documento = GerarDocumentos(boleto, @"Auxiliares/boleto.html");
 
                             //Quando o retorno é pdf, mando o tipo do documento em HTMl como nulo para não retornar o corpo do html
 
@@ -187,9 +188,9 @@ namespace GalleRex.GalleRex.Data
                             boleto.Convenio = ClienteSistema.Convenio;
                             boleto.CodigoFebraban = new FENRIDEXCodigoFebraban(boleto.Valor, boleto.Vencimento, boleto.Convenio, boleto.NossoNumero, boleto.CPFCNPJ, boleto.Parcela);
                             boleto.CodigoFebraban.CalcularCodigoBarras();
-                            boleto.RepresentacaoNumerica = boleto.TipoCobranca != TipoCobranca.SemCobrancaRegistrada ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.LinhaDigitavel;
-                            boleto.CodigoBarras = boleto.TipoCobranca != TipoCobranca.SemCobrancaRegistrada ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.Codigobarras;
-                            boleto.Documento = GerarDocumentos(boleto, @"Auxiliares\boleto.html");
+                            boleto.RepresentacaoNumerica = boleto.TipoCobranca != FENRIDEXTipoCobranca.FEBRABAN ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.LinhaDigitavel;
+                            boleto.CodigoBarras = boleto.TipoCobranca != FENRIDEXTipoCobranca.FEBRABAN ? "COBRANCA NAO SUPORTADA" : boleto.CodigoFebraban.CodigoBarras.Codigobarras;
+                            boleto.Documento = GerarDocumentos(boleto, @"Auxiliares/boleto.html");
 
                             //Quando o retorno é pdf, mando o tipo do documento em HTMl como nulo para não retornar o corpo do html
 

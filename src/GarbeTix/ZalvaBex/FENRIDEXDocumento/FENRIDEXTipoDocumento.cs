@@ -1,10 +1,7 @@
 using HtmlAgilityPack;
-using GarbeTix.ZalvaBex.Common;
 using GarbeTix.ZalvaBex.Data;
-using GarbeTix.ZalvaBex.FENRIDEXPath;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Configuration;
-using System.Drawing.Imaging;
 
 namespace GarbeTix.ZalvaBex.FENRIDEXDocumento
 {

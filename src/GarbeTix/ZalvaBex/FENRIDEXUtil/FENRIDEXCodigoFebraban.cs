@@ -19,7 +19,7 @@ namespace GarbeTix.ZalvaBex.FENRIDEXUtil
         public string CampoLivre { get; set; }
         public FENRIDEXCodigoBarras CodigoBarras { get; set; }
 
-        public FENRIDEXCodigoFebraban(decimal valor, DateTime vencimento, int identificacao, string nossoNumero, string cNPJ, int parcela, string campoLivre)
+        public FENRIDEXCodigoFebraban(decimal valor, DateTime vencimento, int identificacao, string nossoNumero, string cNPJ, int parcela, string campoLivre = null)
         {
             Valor = valor;
             Identificacao = identificacao;

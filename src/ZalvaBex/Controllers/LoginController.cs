@@ -45,8 +45,7 @@ namespace ZalvaBex.Controllers
             }
 
             ClaimsIdentity identity = new ClaimsIdentity(new GenericIdentity(usuarioBase.UserID, "Login"),
-                                                         new[] { new Claim(JwtRegisteredClaimNames.Jti, Guid.NewGuid().ToString("N")),
-                                                                 new Claim(JwtRegisteredClaimNames.UniqueName, usuarioBase.UserID) });
+                                                         new[] { new Claim(JwtRegisteredClaimNames.Jti, Guid.NewGuid().ToString("N")) });
 
             DateTime criado = DateTime.Now;
             DateTime expiracao = criado.AddSeconds(usuarioBase.TempoValidadeToken);

@@ -1,0 +1,14 @@
+-- Configuration rows that go with the stand-in tax database (stubs/tributos.sql).
+
+INSERT INTO Clientes (Id, Nome, CNPJ, TipoCobranca, Convenio, CodigoBanco, Carteira, Variacao, Agencia, Conta,
+                      Endereco, Numero, Bairro, Cidade, UF, CEP, SetorTributario)
+VALUES (1, 'Prefeitura Municipal de Lanronor', '12345678000195', 0, 1234, 1, '18', '019', '1234-5', '98765-4',
+        'Praça da Matriz', '100', 'Centro', 'Lanronor', 'MG', '35500-000', 'Departamento de Tributos');
+
+INSERT INTO Usuarios (Id, UserID, AccessKey, Identificação, IP, TempoValidadeToken)
+VALUES (1, 'banco', 'chave-banco', 'Banco arrecadador', '127.0.0.1', 3600),
+       (2, 'suspenso', 'chave-suspenso', 'Usuário suspenso', '127.0.0.1', 3600);
+
+INSERT INTO Acessos (Id, TipoObjeto, IdObjeto, Ativo, DataMaximaUso, HoraInicialAcesso, HoraFinalAcesso, MensagemBloqueio, MensagemBloqueioHorario)
+VALUES (1, 'USUARIOS', 1, 1, NULL, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Usuário bloqueado.', 'Fora do horário de acesso. '),
+       (2, 'USUARIOS', 2, 0, NULL, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Usuário suspenso. Procure a Prefeitura.', 'Fora do horário de acesso. ');

@@ -22,4 +22,5 @@ INSERT INTO Metodos (Id, IdServico, Metodo, ComandoSQL)
 VALUES (1, 1, 'ProcurarGuiasPorReferencia', 'SELECT * FROM Guias WHERE Referencia ='),
        (2, 1, 'ProcurarGuiasPorCPFCNPJ', 'SELECT * FROM Guias WHERE CPFCNPJ ='),
        (3, 2, 'EmitirCertidaoNegativaContribuinte', 'SELECT * FROM Contribuintes WHERE CPFCNPJ = '),
-       (4, 2, 'EmitirCertidaoNegativaImovel', 'SELECT * FROM Imoveis WHERE Referencia = ');
+       (4, 2, 'EmitirCertidaoNegativaImovel', 'SELECT * FROM Imoveis WHERE Referencia = '),
+       (5, 2, 'EmitirCertidaoBaixaAtividade', 'SELECT * FROM Atividades WHERE CPFCNPJ = ');

@@ -42,3 +42,13 @@ INSERT INTO Imoveis VALUES
   'A autenticidade desta certidão pode ser conferida pelo código autenticador.', 'Constam débitos para o imóvel.', 'Não constam débitos para o imóvel.'),
  (1003, 22, '01.02.005.0001', 'Rua do Rosário', '8', '', NULL, 'Espólio de João Pereira', 0, '2027-04-30',
   '', 'Constam débitos para o imóvel.', 'Não constam débitos para o imóvel.');
+
+-- Activity-closure certificates: one taxpayer whose activity was closed.
+CREATE TABLE Atividades (
+    NumeroCertidao INTEGER, CPFCNPJ TEXT NOT NULL, Nome TEXT NOT NULL,
+    Situacao INTEGER NOT NULL, Aviso TEXT NOT NULL, MensagemPositiva TEXT, MensagemNegativa TEXT
+);
+
+INSERT INTO Atividades VALUES
+ (31, '11222333000181', 'Comércio Lanronor Ltda', 0, 'A autenticidade desta certidão pode ser conferida pelo código autenticador.',
+  'Constam pendências para a baixa da atividade.', 'Certificamos que a atividade econômica foi baixada no cadastro municipal em 30/06/2026.');

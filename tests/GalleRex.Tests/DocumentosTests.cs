@@ -71,6 +71,16 @@ namespace GalleRex.Tests
         }
 
         [Fact]
+        public async Task CertidaoDeBaixaDeAtividadeEmPdf()
+        {
+            JsonElement certidoes = await Emitir(await _servico.ClienteAutenticado(), "CertidaoBaixaAtividade", new { CpfCnpj = "11222333000181", TipoRetorno = "pdf" });
+
+            JsonElement certidao = Assert.Single(certidoes.EnumerateArray());
+            Assert.Equal("Comércio Lanronor Ltda", certidao.GetProperty("nome").GetString());
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(certidao.GetProperty("documento").GetProperty("pdf").GetBytesFromBase64(), 0, 4));
+        }
+
+        [Fact]
         public async Task ClienteComCobrancaRegistradaNaoTemCodigoDeBarras()
         {
             using (var servico = new Servico())

@@ -24,3 +24,7 @@ VALUES (1, 1, 'ProcurarGuiasPorReferencia', 'SELECT * FROM Guias WHERE Referenci
        (3, 2, 'EmitirCertidaoNegativaContribuinte', 'SELECT * FROM Contribuintes WHERE CPFCNPJ = '),
        (4, 2, 'EmitirCertidaoNegativaImovel', 'SELECT * FROM Imoveis WHERE Referencia = '),
        (5, 2, 'EmitirCertidaoBaixaAtividade', 'SELECT * FROM Atividades WHERE CPFCNPJ = ');
+
+INSERT INTO Acessos (Id, TipoObjeto, IdObjeto, Ativo, DataMaximaUso, HoraInicialAcesso, HoraFinalAcesso, MensagemBloqueio, MensagemBloqueioHorario)
+VALUES (3, 'SERVIÇOS', 1, 1, NULL, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Serviço bloqueado.', 'Fora do horário de acesso. '),
+       (4, 'SERVIÇOS', 2, 1, NULL, '2000-01-01 00:00:00', '2099-12-31 23:59:59', 'Serviço bloqueado.', 'Fora do horário de acesso. ');

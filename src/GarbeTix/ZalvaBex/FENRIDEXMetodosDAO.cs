@@ -74,13 +74,14 @@ namespace GarbeTix.ZalvaBex
                 {
                     //Caso o tipo de retorno seja tipo DataTable
                     case TipoDadosRetorno.DataTable:
-                        var queryResultDataTable = conexao.Query<System.Data.DataTable>(comandosql);
-                        return (DataTable)queryResultDataTable;
+                        var queryResultDataTable = new DataTable();
+                        queryResultDataTable.Load(conexao.ExecuteReader(comandosql));
+                        return queryResultDataTable;
 
                     //Caso o tipo de retorno seja JsonResult
                     case TipoDadosRetorno.Json:
-                        var queryResultJson = conexao.Query<JsonResult>(comandosql);
-                        return (JsonResult)queryResultJson;
+                        var queryResultJson = conexao.Query<object>(comandosql);
+                        return new JsonResult(queryResultJson);
 
                     //Caso o tipo de retorno seja object
                     case TipoDadosRetorno.Object:

@@ -24,7 +24,7 @@ namespace GarbeTix.ZalvaBex.Data
         /// </summary>
         public IEnumerable<FENRIDEXInformacaoServicos> InformacaoServicos([FromServices]FENRIDEXServicosDAO fenridexServicosDAO, string nomeServico)
         {
-            string ComandoSQL = @"SELECT Servicos.Id,Nome,Ativo,'' as Mensagem " +
+            string ComandoSQL = @"SELECT Servicos.Id,Nome,Servicos.Ativo,'' as Mensagem " +
                                  "FROM Servicos " +
                                  " INNER JOIN ACESSOS ON(Servicos.Id = Acessos.IdObjeto AND UPPER(Acessos.TipoObjeto) = 'SERVIÇOS')"
                                  ;

@@ -43,6 +43,17 @@ namespace GalleRex.Tests
         }
 
         [Fact]
+        public void NomesComAcentoIgnoramMaiusculas()
+        {
+            string banco = Servico.CopiarBanco();
+            Servico.Executar(banco, "UPDATE Servicos SET Nome = 'Certidões' WHERE Id = 2; UPDATE Acessos SET TipoObjeto = 'Serviços' WHERE IdObjeto = 2 AND TipoObjeto = 'SERVIÇOS'");
+            var dao = new FENRIDEXServicosDAO(Servico.Configuracao(banco));
+
+            Assert.Equal(2, dao.ProcurarServicos("certidões").Id);
+            Assert.Equal(2, Assert.Single(dao.InformacaoServicos(dao, "CERTIDÕES")).Id);
+        }
+
+        [Fact]
         public void ExecutarSQLDevolveTabelaJsonOuLinhas()
         {
             var dao = new FENRIDEXMetodosDAO(Servico.Configuracao(_servico.BancoConfiguracao));

@@ -1,11 +1,13 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
+using DinkToPdf;
+using DinkToPdf.Contracts;
 using GarbeTix.ZalvaBex.FENRIDEXUtil;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace GalleRex.Tests
@@ -51,13 +53,16 @@ namespace GalleRex.Tests
         [Fact]
         public async Task CertidaoDoContribuinteComDebitosEPositiva()
         {
-            JsonElement certidoes = await Emitir(await _servico.ClienteAutenticado(), "CertidaoNegativaContribuinte", new { CpfCnpj = "11222333000181", TipoRetorno = "html" });
+            HttpClient cliente = await _servico.ClienteAutenticado();
+            JsonElement certidoes = await Emitir(cliente, "CertidaoNegativaContribuinte", new { CpfCnpj = "11222333000181", TipoRetorno = "html" });
+            JsonElement semTipoRetorno = await Emitir(cliente, "CertidaoNegativaContribuinte", new { CpfCnpj = "11222333000181" });
 
             string html = certidoes[0].GetProperty("documento").GetProperty("html").GetString();
             Assert.Contains("CERTIDÃO POSITIVA", html);
             Assert.Contains("CNPJ: 11.222.333/0001-81", html);
             Assert.Contains("Razão Social: Comércio Lanronor Ltda", html);
             Assert.Contains("<svg", html);
+            Assert.Equal(JsonValueKind.Null, semTipoRetorno[0].GetProperty("documento").GetProperty("html").ValueKind);
         }
 
         [Fact]
@@ -66,7 +71,7 @@ namespace GalleRex.Tests
             JsonElement certidoes = await Emitir(await _servico.ClienteAutenticado(), "CertidaoNegativaImovel", new { Referencia = "1003", TipoRetorno = "html" });
 
             Assert.Equal(99, certidoes[0].GetProperty("situacao").GetInt32());
-            Assert.Equal("NÂO CADASTRADO", certidoes[0].GetProperty("cpfcnpj").GetString());
+            Assert.Contains("NÂO CADASTRADO", certidoes[0].GetProperty("documento").GetProperty("html").GetString());
             Assert.Contains("CERTIDÃO POSITIVA", certidoes[0].GetProperty("documento").GetProperty("html").GetString());
         }
 
@@ -85,19 +90,33 @@ namespace GalleRex.Tests
         {
             using (var servico = new Servico())
             {
-                using (var conexao = new SqliteConnection("Data Source=" + servico.BancoConfiguracao))
-                {
-                    conexao.Open();
-                    var comando = conexao.CreateCommand();
-                    comando.CommandText = "UPDATE Clientes SET TipoCobranca = 1";
-                    comando.ExecuteNonQuery();
-                }
+                Servico.Executar(servico.BancoConfiguracao, "UPDATE Clientes SET TipoCobranca = 1");
 
                 JsonElement guias = await Emitir(await servico.ClienteAutenticado(), "ProcurarGuiasPorReferencia", new { referencia = "1002", tiporetorno = "html" });
 
                 Assert.Equal("COBRANCA NAO SUPORTADA", guias[0].GetProperty("codigoBarras").GetString());
                 Assert.Equal("COBRANCA NAO SUPORTADA", guias[0].GetProperty("representacaoNumerica").GetString());
             }
+        }
+
+        private class ConversorQueFalha : IConverter
+        {
+            public string Saida;
+
+            public byte[] Convert(HtmlToPdfDocument documento)
+            {
+                Saida = documento.GlobalSettings.Out;
+                throw new InvalidOperationException();
+            }
+        }
+
+        [Fact]
+        public void ConversaoQueFalhaApagaOArquivoTemporario()
+        {
+            var conversor = new ConversorQueFalha();
+
+            Assert.Throws<InvalidOperationException>(() => new JNVHTMLToPDF(conversor).ConverterHTMLToPDF("<p>Certidão</p>"));
+            Assert.False(File.Exists(conversor.Saida));
         }
 
         [Fact]

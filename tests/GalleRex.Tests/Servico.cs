@@ -7,6 +7,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 
 namespace GalleRex.Tests
@@ -34,6 +35,17 @@ namespace GalleRex.Tests
             destino ??= Path.GetTempFileName();
             File.Copy(Path.Combine(Raiz, "src/GalleRex/ZalvaBex.db"), destino, true);
             return destino;
+        }
+
+        public static void Executar(string banco, string sql)
+        {
+            using (var conexao = new SqliteConnection("Data Source=" + banco))
+            {
+                conexao.Open();
+                var comando = conexao.CreateCommand();
+                comando.CommandText = sql;
+                comando.ExecuteNonQuery();
+            }
         }
 
         public static IConfiguration Configuracao(string banco) =>

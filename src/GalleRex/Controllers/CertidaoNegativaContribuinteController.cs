@@ -42,7 +42,7 @@ namespace GalleRex.Controllers
                 { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
             }
 
-            // A null TipoRetorno is passed through and reaches ToLower inside the DAO.
+            // A null TipoRetorno is passed through and the DAO takes its default.
             var certidao = certidaoNegativaContribuinteDAO.EmitirCertidaoNegativaContribuinte(valores.CpfCnpj, valores.TipoRetorno);
 
             // A null result (missing client or method configuration) maps to 204. An empty list

@@ -28,17 +28,15 @@ namespace GalleRex.Controllers
         public JsonResult Post([FromBody]EntradaDados valores, [FromServices] GuiasIPTUDAO guiasIPTUDAO)
         {
             string objTeste = valores.referencia;
-            // The string is validated before parsing, so blank input gets a 400 instead of a parse
-            // exception.
-            if (string.IsNullOrWhiteSpace(objTeste))
+            // The string is validated before parsing, so blank input, or text that is not an int
+            // such as "12a" or "99999999999", gets a 400 instead of a parse exception.
+            if (string.IsNullOrWhiteSpace(objTeste) || !int.TryParse(objTeste, out int referencia))
             {
                 return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
 
             }
 
-            // int.Parse throws on non-numeric or out-of-range input such as "12a" or
-            // "99999999999", which ends the request as an unhandled error, not a 400.
-            IEnumerable<GuiasIPTU> listaGuiasIPTU = guiasIPTUDAO.ProcurarGuiasPorReferencia(int.Parse(objTeste),valores.parcela, valores.tiporetorno);
+            IEnumerable<GuiasIPTU> listaGuiasIPTU = guiasIPTUDAO.ProcurarGuiasPorReferencia(referencia,valores.parcela, valores.tiporetorno);
 
             if (listaGuiasIPTU == null)
             {

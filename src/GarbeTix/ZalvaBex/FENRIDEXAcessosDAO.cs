@@ -35,12 +35,14 @@ namespace GarbeTix.ZalvaBex
             {
                 FENRIDEXAcessos fenridexAcesso = new FENRIDEXAcessos();
                 // Only the first matching row is used. The enum name is upper-cased and compared
-                // with UPPER(TipoObjeto), so the stored text must match the enum member name,
-                // ignoring case.
+                // with MAIUSCULAS(TipoObjeto), so the stored text must match the enum member name,
+                // ignoring case. SQLite's own UPPER folds ASCII letters only; MAIUSCULAS folds the
+                // Ç of Serviços too.
+                conexao.CreateFunction("MAIUSCULAS", (string texto) => texto?.ToUpper());
                 fenridexAcesso = conexao
                             .QueryFirstOrDefault<FENRIDEXAcessos>("SELECT Id,TipoObjeto,IdObjeto,Ativo,DataMaximaUso,HoraInicialAcesso," +
                                                               "HoraFinalAcesso,MensagemBloqueio,MensagemBloqueioHorario FROM Acessos " +
-                                                              "WHERE idObjeto = " + idObjeto.ToString() + " AND UPPER(TipoObjeto) ='" + tipoObjeto.ToString().ToUpper() + "'");
+                                                              "WHERE idObjeto = " + idObjeto.ToString() + " AND MAIUSCULAS(TipoObjeto) ='" + tipoObjeto.ToString().ToUpper() + "'");
 
                 // When no row matches, the caller gets an object with Autenticado false and a
                 // message, not null.
@@ -79,13 +81,12 @@ namespace GarbeTix.ZalvaBex
             if (fenridexAcessos.Ativo == false)
             {
                 fenridexAcessos.Autenticado = false;
-                fenridexAcessos.Mensagem = fenridexAcessos.MensagemBloqueio;
+                fenridexAcessos.Mensagem = fenridexAcessos.MensagemBloqueio ?? fenridexAcessos.Mensagem;
                 return fenridexAcessos;
             }
 
-            // The comparison uses the whole stored DateTime, date included, while the message
-            // shows only the HH:mm:ss part.
-            if (DateTime.Now < fenridexAcessos.HoraInicialAcesso || DateTime.Now > fenridexAcessos.HoraFinalAcesso)
+            // Only the time of day of the stored hours counts, as the message shows.
+            if (DateTime.Now.TimeOfDay < fenridexAcessos.HoraInicialAcesso.TimeOfDay || DateTime.Now.TimeOfDay > fenridexAcessos.HoraFinalAcesso.TimeOfDay)
             {
                 fenridexAcessos.Autenticado = false;
                 fenridexAcessos.Mensagem = fenridexAcessos.MensagemBloqueioHorario + "Serviço operante entre às " + fenridexAcessos.HoraInicialAcesso.ToString("HH:mm:ss") + " e " + fenridexAcessos.HoraFinalAcesso.ToString("HH:mm:ss");

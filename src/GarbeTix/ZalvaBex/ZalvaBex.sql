@@ -39,7 +39,7 @@ CREATE TABLE Metodos (
     ComandoSQL TEXT NOT NULL
 );
 
--- TipoObjeto: USUARIOS, SERVIÇOS or METODOS, upper-case as the queries compare it.
+-- TipoObjeto: Usuarios, Serviços or Metodos, in any case, as the queries compare it upper-cased.
 CREATE TABLE Acessos (
     Id INTEGER PRIMARY KEY,
     TipoObjeto TEXT NOT NULL,

@@ -13,6 +13,7 @@ namespace GalleRex.GalleRex.Data
     {
         public CertidaoAtividadeDAO(IConfiguration configuration, IConverter converter) : base(configuration, converter)
         {
+            TituloCertidao = "Certidão de Baixa de Atividade - ";
         }
 
         public IEnumerable<CertidaoNegativaContribuinte> EmitirCertidaoBaixaAtividade(string cpfcnpj, string tipoRetorno = "pdf")

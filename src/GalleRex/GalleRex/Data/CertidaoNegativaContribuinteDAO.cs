@@ -24,6 +24,7 @@ namespace GalleRex.GalleRex.Data
         private readonly IConfiguration _configuration;
         private readonly IConverter _converter;
         string ModeloBoleto;
+        protected string TituloCertidao = "Certidão Negativa de Contribuinte - ";
 
         public CertidaoNegativaContribuinteDAO(IConfiguration configuration, IConverter converter)
         {
@@ -38,6 +39,8 @@ namespace GalleRex.GalleRex.Data
         public IEnumerable<CertidaoNegativaContribuinte> EmitirCertidaoNegativaContribuinte(string cpfcnpj, string tipoRetorno = "pdf",
             string nomeMetodo = "EmitirCertidaoNegativaContribuinte", string modelo = "Auxiliares/CertidaoNegativaContribuinte.html")
         {
+            // A null tipoRetorno, sent when the request leaves it out, takes the default.
+            tipoRetorno = tipoRetorno ?? "pdf";
             FENRIDEXClientesDAO fenriDexClientesDAO = new FENRIDEXClientesDAO(_configuration);
             var ClienteSistema = fenriDexClientesDAO.ProcurarCliente(1);
 
@@ -68,7 +71,7 @@ namespace GalleRex.GalleRex.Data
                             certidao.Documento = GerarDocumentos(certidao, modelo);
 
                             // A tipoRetorno other than "html" or "pdf" matches neither branch and
-                            // returns both bodies. A null tipoRetorno throws on ToLower.
+                            // returns both bodies.
                             if (tipoRetorno.ToLower() == "html")
                             {
                                 certidao.Documento.Tipo = FENRIDEXTipoDocumento.HTML;
@@ -139,7 +142,7 @@ namespace GalleRex.GalleRex.Data
 
             var pdf = new JNVHTMLToPDF(_converter);
 
-            certidao.Documento.PDF = pdf.ConverterHTMLToPDF(doc.ParsedText, "Certidão de Baixa de Atividade - " + certidao.Nome);
+            certidao.Documento.PDF = pdf.ConverterHTMLToPDF(doc.ParsedText, TituloCertidao + certidao.Nome);
 
             return certidao.Documento;
         }

@@ -33,6 +33,8 @@ namespace GalleRex.GalleRex.Data
 
         public IEnumerable<CertidaoNegativaImovel> EmitirCertidaoNegativaImovel(string referencia, string tipoRetorno = "pdf")
         {
+            // A null tipoRetorno, sent when the request leaves it out, takes the default.
+            tipoRetorno = tipoRetorno ?? "pdf";
             FENRIDEXClientesDAO fenriDexClientesDAO = new FENRIDEXClientesDAO(_configuration);
             var ClienteSistema = fenriDexClientesDAO.ProcurarCliente(1);
 
@@ -70,8 +72,7 @@ namespace GalleRex.GalleRex.Data
 
                             certidao.Documento = GerarDocumentos(certidao, @"Auxiliares/CertidaoNegativaImovel.html");
 
-                            // A tipoRetorno other than "html" or "pdf" leaves both bodies set. A
-                            // null tipoRetorno throws on ToLower.
+                            // A tipoRetorno other than "html" or "pdf" leaves both bodies set.
                             if (tipoRetorno.ToLower() == "html")
                             {
                                 certidao.Documento.Tipo = FENRIDEXTipoDocumento.HTML;
@@ -109,23 +110,20 @@ namespace GalleRex.GalleRex.Data
             .Replace("[NUMEROCERTIDAO]", string.IsNullOrWhiteSpace(certidao.NumeroCertidao.ToString()) ? "S/N" : certidao.NumeroCertidao.ToString().PadLeft(6, '0'))
             .Replace("[EXERCICIO]", DateTime.Today.ToString("yyyy"));
 
-            // The placeholder text replaces CPFCNPJ on the model itself, so the returned object
-            // carries it too. Its length of 14 makes the label checks below choose CNPJ and Razão
-            // Social.
+            // The placeholder text fills the document only; the returned object keeps its blank
+            // CPFCNPJ.
             if (string.IsNullOrWhiteSpace(certidao.CPFCNPJ))
             {
-                certidao.CPFCNPJ = "NÂO CADASTRADO";
-                strConteudoBoleto = strConteudoBoleto.Replace("[CPFCNPJ]", certidao.CPFCNPJ);
+                strConteudoBoleto = strConteudoBoleto.Replace("[CPFCNPJ]", "NÂO CADASTRADO");
             }
             else
                 strConteudoBoleto = strConteudoBoleto.Replace("[CPFCNPJ]", (certidao.CPFCNPJ.Length >= 14) ? Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"00\.000\.000\/0000\-00") : Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"000\.000\.000\-00"));
 
-            // These placeholders are filled after CPFCNPJ has been normalised, because the labels
-            // depend on its final length.
+            // The labels depend on the length of CPFCNPJ; a blank one gets CPF and Contribuinte.
             strConteudoBoleto =
             strConteudoBoleto
-            .Replace("[LABELCPFCNPJ]", (certidao.CPFCNPJ.Length >= 14) ? "CNPJ" : "CPF")
-            .Replace("[LABELNOMERAZAO]", (certidao.CPFCNPJ.Length >= 14) ? "Razão Social" : "Contribuinte")
+            .Replace("[LABELCPFCNPJ]", (certidao.CPFCNPJ?.Length >= 14) ? "CNPJ" : "CPF")
+            .Replace("[LABELNOMERAZAO]", (certidao.CPFCNPJ?.Length >= 14) ? "Razão Social" : "Contribuinte")
             .Replace("[NOMERAZAO]", certidao.Nome.ToString())
             .Replace("[INSCRICAO]", certidao.Inscricao.ToString())
             .Replace("[ENDERECO]", certidao.Endereco.ToString())
@@ -161,7 +159,7 @@ namespace GalleRex.GalleRex.Data
 
             var pdf = new JNVHTMLToPDF(_converter);
 
-            certidao.Documento.PDF = pdf.ConverterHTMLToPDF(doc.ParsedText, "Certidão de Baixa de Atividade - " + certidao.Nome);
+            certidao.Documento.PDF = pdf.ConverterHTMLToPDF(doc.ParsedText, "Certidão Negativa de Imóvel - " + certidao.Nome);
 
             return certidao.Documento;
         }

@@ -34,6 +34,8 @@ namespace GalleRex.GalleRex.Data
 
         public IEnumerable<GuiasIPTU> ProcurarGuiasPorReferencia(int referencia, int? parcela, string tipoRetorno = "pdf")
         {
+            // A null tipoRetorno, sent when the request leaves it out, takes the default.
+            tipoRetorno = tipoRetorno ?? "pdf";
             FENRIDEXClientesDAO fenriDexClientesDAO = new FENRIDEXClientesDAO(_configuration);
             var ClienteSistema = fenriDexClientesDAO.ProcurarCliente(1);
 
@@ -153,6 +155,8 @@ namespace GalleRex.GalleRex.Data
         /// </summary>
         public IEnumerable<GuiasIPTU> ProcurarGuiasPorCPFCNPJ(string cPFCNPJ, int? parcela, string tipoRetorno = "pdf")
         {
+            // A null tipoRetorno, sent when the request leaves it out, takes the default.
+            tipoRetorno = tipoRetorno ?? "pdf";
             FENRIDEXClientesDAO fenriDexClientesDAO = new FENRIDEXClientesDAO(_configuration);
             var ClienteSistema = fenriDexClientesDAO.ProcurarCliente(1);
 

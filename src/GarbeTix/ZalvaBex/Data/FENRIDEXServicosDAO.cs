@@ -26,16 +26,19 @@ namespace GarbeTix.ZalvaBex.Data
         {
             string ComandoSQL = @"SELECT Servicos.Id,Nome,Servicos.Ativo,'' as Mensagem " +
                                  "FROM Servicos " +
-                                 " INNER JOIN ACESSOS ON(Servicos.Id = Acessos.IdObjeto AND UPPER(Acessos.TipoObjeto) = 'SERVIÇOS')"
+                                 " INNER JOIN ACESSOS ON(Servicos.Id = Acessos.IdObjeto AND MAIUSCULAS(Acessos.TipoObjeto) = 'SERVIÇOS')"
                                  ;
 
             if (!string.IsNullOrWhiteSpace(nomeServico))
             {
-                ComandoSQL = ComandoSQL + " WHERE UPPER(Servicos.Nome) = @nomeServico";
+                ComandoSQL = ComandoSQL + " WHERE MAIUSCULAS(Servicos.Nome) = @nomeServico";
             }
 
             using (var conexao = new SqliteConnection(_configuracao.GetConnectionString("ZalvaBex")))
             {
+                // SQLite's own UPPER folds ASCII letters only; MAIUSCULAS folds accented letters
+                // too, as ToUpper does with the name.
+                conexao.CreateFunction("MAIUSCULAS", (string texto) => texto?.ToUpper());
                 // Dapper buffers rows by default, so the result can still be read after the
                 // connection is disposed.
                 return conexao.Query<FENRIDEXInformacaoServicos>(ComandoSQL, new { nomeServico = nomeServico?.ToUpper() });
@@ -46,9 +49,10 @@ namespace GarbeTix.ZalvaBex.Data
         {
             using (var conexao = new SqliteConnection(_configuracao.GetConnectionString("ZalvaBex")))
             {
+                conexao.CreateFunction("MAIUSCULAS", (string texto) => texto?.ToUpper());
                 // Returns null when no service has this name. Calling ToUpper on a null name
                 // throws.
-                return conexao.QueryFirstOrDefault<FENRIDEXServicos>("SELECT Id,Nome,Ativo,DataMaximaUso,MensagemBloqueio,HoraInicialAcesso,HoraFinalAcesso,MensagemBloqueioHorario FROM SERVICOS WHERE UPPER(NOME) = @nomeServico",
+                return conexao.QueryFirstOrDefault<FENRIDEXServicos>("SELECT Id,Nome,Ativo,DataMaximaUso,MensagemBloqueio,HoraInicialAcesso,HoraFinalAcesso,MensagemBloqueioHorario FROM SERVICOS WHERE MAIUSCULAS(NOME) = @nomeServico",
                                                                 new { nomeServico = nomeServico.ToUpper() });
             }
         }

@@ -70,10 +70,18 @@ namespace GarbeTix.ZalvaBex.FENRIDEXUtil
                 Objects = { sConfigPagina }
             };
 
-            _converter.Convert(documentoToPDF);
+            try
+            {
+                _converter.Convert(documentoToPDF);
 
-            // Reads the file only after Convert has returned and the output is complete.
-            arquivo = File.ReadAllBytes(outputFile);
+                // Reads the file only after Convert has returned and the output is complete.
+                arquivo = File.ReadAllBytes(outputFile);
+            }
+            finally
+            {
+                // The temporary file goes whether Convert succeeds or throws.
+                File.Delete(outputFile);
+            }
             return arquivo;
         }
     }    

@@ -46,7 +46,7 @@ namespace GarbeTix.ZalvaBex.Models
         public DateTime? DataMaximaUso { get; set; }
         /// <summary>
         /// HoraInicialAcesso and HoraFinalAcesso bound the allowed time window. VerificarAcesso
-        /// compares them with now as full DateTime values.
+        /// compares their time of day with now.
         /// </summary>
         public DateTime HoraInicialAcesso { get; set; }
         public DateTime HoraFinalAcesso { get; set; }

@@ -11,7 +11,7 @@ namespace GalleRex.Controllers
     [Route("VELMERIX/api/v1/[controller]")]
     public class CertidaoBaixaAtividadeController : ControllerBase
     {
-        [HttpGetAttribute]
+        [HttpGet]
         public JsonResult Get()
         {
             return new JsonResult(new
@@ -23,7 +23,7 @@ namespace GalleRex.Controllers
         }
 
         [Authorize("Bearer")]
-        [HttpPostAttribute]
+        [HttpPost]
         public JsonResult Post(
             [FromBody]EntradaDados valores,
             [FromServices] CertidaoAtividadeDAO certidaoAtividadeDAO)

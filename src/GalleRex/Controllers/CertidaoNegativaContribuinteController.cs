@@ -13,7 +13,7 @@ namespace GalleRex.Controllers
     [Route("VELMERIX/api/v1/[controller]")]
     public class CertidaoNegativaContribuinteController : ControllerBase
     {
-        [HttpGetAttribute]
+        [HttpGet]
         public JsonResult Get()
         {
             return new JsonResult(new
@@ -25,7 +25,7 @@ namespace GalleRex.Controllers
         }
 
         [Authorize("Bearer")]
-        [HttpPostAttribute]
+        [HttpPost]
         public JsonResult Post(
             [FromBody]EntradaDados valores,
             [FromServices] CertidaoNegativaContribuinteDAO certidaoNegativaContribuinteDAO)

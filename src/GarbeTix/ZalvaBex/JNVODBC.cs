@@ -28,11 +28,11 @@ namespace GarbeTix.ZalvaBex
                 // An empty result is answered with 204, and any rows with 201.
                 if (dtReceber.Rows.Count == 0)
                 {
-                    result.StatusCode = (int)FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS;
+                    result.StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS;
                 }
                 else
                 {
-                    result.StatusCode = (int)FENRIDEXWebServices.CodigoRetorno.SUCESSO;
+                    result.StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO;
                 }
 
                 return result;
@@ -42,7 +42,7 @@ namespace GarbeTix.ZalvaBex
                 // Any exception becomes a 400 JSON body with Code 1 and the exception message, so
                 // callers never see the exception itself.
                 return new JsonResult(new { Code = 1, Message = "Ocorreu um erro de acesso ao Banco de Dados\n Erro Original: " + ex.Message })
-                { StatusCode = (int)FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
+                { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
             }
         }
     }

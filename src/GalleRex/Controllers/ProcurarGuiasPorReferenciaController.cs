@@ -27,10 +27,9 @@ namespace GalleRex.Controllers
         [HttpPost]
         public JsonResult Post([FromBody]EntradaDados valores, [FromServices] GuiasIPTUDAO guiasIPTUDAO)
         {
-            string objTeste = valores.referencia;
             // The string is validated before parsing, so blank input, or text that is not an int
             // such as "12a" or "99999999999", gets a 400 instead of a parse exception.
-            if (string.IsNullOrWhiteSpace(objTeste) || !int.TryParse(objTeste, out int referencia))
+            if (string.IsNullOrWhiteSpace(valores.referencia) || !int.TryParse(valores.referencia, out int referencia))
             {
                 return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
 

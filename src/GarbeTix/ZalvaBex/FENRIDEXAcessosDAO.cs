@@ -33,13 +33,12 @@ namespace GarbeTix.ZalvaBex
             // using block disposes it.
             using (var conexao = new SqliteConnection(_configuration.GetConnectionString("ZalvaBex")))
             {
-                FENRIDEXAcessos fenridexAcesso = new FENRIDEXAcessos();
                 // Only the first matching row is used. The enum name is upper-cased and compared
                 // with MAIUSCULAS(TipoObjeto), so the stored text must match the enum member name,
                 // ignoring case. SQLite's own UPPER folds ASCII letters only; MAIUSCULAS folds the
                 // Ç of Serviços too.
                 conexao.CreateFunction("MAIUSCULAS", (string texto) => texto?.ToUpper());
-                fenridexAcesso = conexao
+                FENRIDEXAcessos fenridexAcesso = conexao
                             .QueryFirstOrDefault<FENRIDEXAcessos>("SELECT Id,TipoObjeto,IdObjeto,Ativo,DataMaximaUso,HoraInicialAcesso," +
                                                               "HoraFinalAcesso,MensagemBloqueio,MensagemBloqueioHorario FROM Acessos " +
                                                               "WHERE idObjeto = " + idObjeto.ToString() + " AND MAIUSCULAS(TipoObjeto) ='" + tipoObjeto.ToString().ToUpper() + "'");
@@ -66,8 +65,7 @@ namespace GarbeTix.ZalvaBex
         /// <returns>Retorna FENRIDEXAcessos com Autenticado = true ou false, e menssagem de porque não está autenticado</returns>
         public FENRIDEXAcessos VerificarAcesso([FromServices]FENRIDEXAcessosDAO fenridexAcessosDAO, FENRIDEXAcessos.FENRIDEXAcessoTipoObjeto tipoObjeto, int idObjeto)
         {
-            FENRIDEXAcessos fenridexAcessos = new FENRIDEXAcessos();
-            fenridexAcessos = ProcurarAcessos(fenridexAcessosDAO, tipoObjeto, idObjeto);
+            FENRIDEXAcessos fenridexAcessos = ProcurarAcessos(fenridexAcessosDAO, tipoObjeto, idObjeto);
 
             if (fenridexAcessos == null)
             {

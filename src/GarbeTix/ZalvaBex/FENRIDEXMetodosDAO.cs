@@ -66,8 +66,6 @@ namespace GarbeTix.ZalvaBex
         {
             using (var conexao = new SqliteConnection(_configuration.GetConnectionString("ZalvaBex")))
             {
-                object objRetorno = new object();
-
                 // An enum value outside these three cases falls through to the null return after
                 // the connection is disposed.
                 switch (tipoDados)
@@ -80,14 +78,12 @@ namespace GarbeTix.ZalvaBex
 
                     //Caso o tipo de retorno seja JsonResult
                     case TipoDadosRetorno.Json:
-                        var queryResultJson = conexao.Query<object>(comandosql);
-                        return new JsonResult(queryResultJson);
+                        return new JsonResult(conexao.Query<object>(comandosql));
 
                     //Caso o tipo de retorno seja object
                     case TipoDadosRetorno.Object:
                         // Object mode returns the sequence of Dapper rows as it is.
-                        var queryResultObj = conexao.Query<object>(comandosql);
-                        return queryResultObj;
+                        return conexao.Query<object>(comandosql);
                 }
             }
             return null;

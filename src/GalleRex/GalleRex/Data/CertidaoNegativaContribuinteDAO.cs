@@ -126,11 +126,10 @@ namespace GalleRex.GalleRex.Data
             strConteudoBoleto = strConteudoBoleto.Replace("[ESTADO]", certidao.EstadoCliente.ToString());
             strConteudoBoleto = strConteudoBoleto.Replace("[DATAEMISSAO]", DateTime.Now.ToLongDateString());
 
-            var codigoQRCode = "";
             var qrCodeData = new QRCodeData(Autenticador);
             var qrCode = new SvgQRCode(qrCodeData);
             // The SVG markup is inlined directly into the HTML in place of [QRCODE].
-            codigoQRCode = qrCode.Create(128);
+            var codigoQRCode = qrCode.Create(128);
             strConteudoBoleto = strConteudoBoleto.Replace("[QRCODE]", codigoQRCode);
 
             HtmlDocument doc = new HtmlDocument();

@@ -144,10 +144,9 @@ namespace GalleRex.GalleRex.Data
             // first one has run.
             strConteudoBoleto = strConteudoBoleto.Replace("[SETORTRIBUTARIO]", string.IsNullOrWhiteSpace(certidao.SetorTributario) ? "TRIBUTOS" : certidao.SetorTributario);
 
-            var codigoQRCode = "";
             var qrCodeData = new QRCodeData(Autenticador);
             var qrCode = new SvgQRCode(qrCodeData);
-            codigoQRCode = qrCode.Create(128);
+            var codigoQRCode = qrCode.Create(128);
             strConteudoBoleto = strConteudoBoleto.Replace("[QRCODE]", codigoQRCode);
 
             HtmlDocument doc = new HtmlDocument();

@@ -47,18 +47,16 @@ namespace GarbeTix.ZalvaBex.FENRIDEXUtil
         {
             int[] fat = { 4, 3, 2, 9, 8, 7, 6, 5, 4, 3, 2 };
 
-            string num = numero;
-            if (num.Length > 11)
+            if (numero.Length > 11)
                 throw new Exception("Número não suportado pela função!");
 
             int soma = 0;
-            for (int i = 0; i <= num.Length - 1; i++)
+            for (int i = 0; i <= numero.Length - 1; i++)
             {
-                soma += Convert.ToInt32(num[i].ToString()) * fat[i];
+                soma += Convert.ToInt32(numero[i].ToString()) * fat[i];
             }
 
-            int resto = soma % modulo;
-            int digito = resto;
+            int digito = soma % modulo;
 
             if (digito >= 10)
                 digito = 0;

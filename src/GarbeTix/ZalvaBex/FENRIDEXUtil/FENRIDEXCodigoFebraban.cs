@@ -47,7 +47,7 @@ namespace GarbeTix.ZalvaBex.FENRIDEXUtil
                                        (Valor * 100).ToString("F0").PadLeft(11, '0') +
                                        Identificacao.ToString().PadLeft(4, '0') +
                                        Vencimento.ToString("yyyyMMdd").PadLeft(8, '0') + 
-                                       NossoNumero.ToString().PadLeft(8, '0');
+                                       NossoNumero.PadLeft(8, '0');
 
             // Zero-padded to 39 characters. Then the 3-digit installment and a "1" are added,
             // giving 43.

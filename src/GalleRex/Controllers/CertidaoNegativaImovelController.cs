@@ -34,17 +34,17 @@ namespace GalleRex.Controllers
 
             }
 
-            IEnumerable<CertidaoNegativaImovel> listaGuiasIPTU = certidaoNegativaImovelDAO.EmitirCertidaoNegativaImovel(valores.Referencia,valores.TipoRetorno);
+            IEnumerable<CertidaoNegativaImovel> listaCertidoes = certidaoNegativaImovelDAO.EmitirCertidaoNegativaImovel(valores.Referencia,valores.TipoRetorno);
 
             // A null list yields status 204, so the empty certificate object is not sent in the
             // body.
-            if (listaGuiasIPTU == null)
+            if (listaCertidoes == null)
             {
                 return new JsonResult(new CertidaoNegativaImovel()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
             }
 
             // Results come back with status 201 rather than 200; clients may test for that code.
-            return new JsonResult(listaGuiasIPTU) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(listaCertidoes) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
 
         }
 

@@ -23,11 +23,11 @@ namespace GarbeTix.ZalvaBex
         /// <summary>
         /// Função para procura informações de acesso para determinado usuário, serviço ou método. Essas informaçãoes ficam na tabela Acessos 
         /// </summary>
-        /// <param name="fenridexAcessossDAO">Variável usada principalmente para injetar o objeto FENRIDEXAcessosDAO</param>
+        /// <param name="fenridexAcessosDAO">Variável usada principalmente para injetar o objeto FENRIDEXAcessosDAO</param>
         /// <param name="tipoObjeto">Recurso que se deseja informação de acesso</param>
         /// <param name="idObjeto">ID a ser procurado</param>
         /// <returns>Retorna FENRIDEXAcessos</returns>
-        public FENRIDEXAcessos ProcurarAcessos([FromServices]FENRIDEXAcessosDAO fenridexAcessossDAO, FENRIDEXAcessos.FENRIDEXAcessoTipoObjeto tipoObjeto, int idObjeto)
+        public FENRIDEXAcessos ProcurarAcessos([FromServices]FENRIDEXAcessosDAO fenridexAcessosDAO, FENRIDEXAcessos.FENRIDEXAcessoTipoObjeto tipoObjeto, int idObjeto)
         {
             // Each call opens its own connection from the "ZalvaBex" connection string, and the
             // using block disposes it.
@@ -59,7 +59,7 @@ namespace GarbeTix.ZalvaBex
         /// <summary>
         /// Versão otimizada para verificação se usuário, serviço ou método tem acesso.
         /// </summary>
-        /// <param name="fenridexAcessossDAO"></param>
+        /// <param name="fenridexAcessosDAO"></param>
         /// <param name="tipoObjeto"></param>
         /// <param name="idObjeto"></param>
         /// <returns>Retorna FENRIDEXAcessos com Autenticado = true ou false, e menssagem de porque não está autenticado</returns>

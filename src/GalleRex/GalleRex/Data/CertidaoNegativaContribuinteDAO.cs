@@ -23,7 +23,7 @@ namespace GalleRex.GalleRex.Data
     {
         private readonly IConfiguration _configuration;
         private readonly IConverter _converter;
-        string ModeloBoleto;
+        string ModeloCertidao;
         protected string TituloCertidao = "Certidão Negativa de Contribuinte - ";
 
         public CertidaoNegativaContribuinteDAO(IConfiguration configuration, IConverter converter)
@@ -98,11 +98,11 @@ namespace GalleRex.GalleRex.Data
 
             // The template is read once per DAO instance and reused. A later call with a different
             // path keeps the first template.
-            if (ModeloBoleto == null)
-                ModeloBoleto = File.ReadAllText(modelo);
+            if (ModeloCertidao == null)
+                ModeloCertidao = File.ReadAllText(modelo);
 
-            var strConteudoBoleto =
-            ModeloBoleto
+            var strConteudoCertidao =
+            ModeloCertidao
             .Replace("[DATAHORAEMISSAO]", DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"))
             .Replace("[TIPOCERTIDAO]", (certidao.Situacao != 0) ? "POSITIVA" : "NEGATIVA")
             .Replace("[CLIENTE]", certidao.NomeCliente)
@@ -120,21 +120,21 @@ namespace GalleRex.GalleRex.Data
             // in the QR code, so the same request yields a different code each time.
             string Autenticador = Guid.NewGuid().ToString().ToUpper();
 
-            strConteudoBoleto = strConteudoBoleto.Replace("[AUTENTICADOR]", Autenticador);
-            strConteudoBoleto = strConteudoBoleto.Replace("[SEQUENCIA]", 1.ToString().PadLeft(6, '0'));
-            strConteudoBoleto = strConteudoBoleto.Replace("[CIDADE]", certidao.CidadeCliente.ToString());
-            strConteudoBoleto = strConteudoBoleto.Replace("[ESTADO]", certidao.EstadoCliente.ToString());
-            strConteudoBoleto = strConteudoBoleto.Replace("[DATAEMISSAO]", DateTime.Now.ToLongDateString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[AUTENTICADOR]", Autenticador);
+            strConteudoCertidao = strConteudoCertidao.Replace("[SEQUENCIA]", 1.ToString().PadLeft(6, '0'));
+            strConteudoCertidao = strConteudoCertidao.Replace("[CIDADE]", certidao.CidadeCliente.ToString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[ESTADO]", certidao.EstadoCliente.ToString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[DATAEMISSAO]", DateTime.Now.ToLongDateString());
 
             var qrCodeData = new QRCodeData(Autenticador);
             var qrCode = new SvgQRCode(qrCodeData);
             // The SVG markup is inlined directly into the HTML in place of [QRCODE].
             var codigoQRCode = qrCode.Create(128);
-            strConteudoBoleto = strConteudoBoleto.Replace("[QRCODE]", codigoQRCode);
+            strConteudoCertidao = strConteudoCertidao.Replace("[QRCODE]", codigoQRCode);
 
             HtmlDocument doc = new HtmlDocument();
 
-            doc.LoadHtml(strConteudoBoleto);
+            doc.LoadHtml(strConteudoCertidao);
 
             certidao.Documento.Tipo = FENRIDEXTipoDocumento.HTML;
             certidao.Documento.HTML = doc.ParsedText;

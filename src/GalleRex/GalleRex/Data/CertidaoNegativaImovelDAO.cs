@@ -23,7 +23,7 @@ namespace GalleRex.GalleRex.Data
     {
         private readonly IConfiguration _configuration;
         private readonly IConverter _converter;
-        string ModeloBoleto;
+        string ModeloCertidao;
 
         public CertidaoNegativaImovelDAO(IConfiguration configuration, IConverter converter)
         {
@@ -97,11 +97,11 @@ namespace GalleRex.GalleRex.Data
         public GarbeTix.ZalvaBex.FENRIDEXDocumento.FENRIDEXDocumento GerarDocumentos(CertidaoNegativaImovel certidao, string modelo)
         {
             // The template is cached for the instance's lifetime. The first path read wins.
-            if (ModeloBoleto == null)
-                ModeloBoleto = File.ReadAllText(modelo);
+            if (ModeloCertidao == null)
+                ModeloCertidao = File.ReadAllText(modelo);
                    
-            var strConteudoBoleto =
-            ModeloBoleto
+            var strConteudoCertidao =
+            ModeloCertidao
             .Replace("[DATAHORAEMISSAO]", DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"))
             .Replace("[TIPOCERTIDAO]", (certidao.Situacao != 0) ? "POSITIVA" : "NEGATIVA")
             .Replace("[CLIENTE]", certidao.NomeCliente)
@@ -114,14 +114,14 @@ namespace GalleRex.GalleRex.Data
             // CPFCNPJ.
             if (string.IsNullOrWhiteSpace(certidao.CPFCNPJ))
             {
-                strConteudoBoleto = strConteudoBoleto.Replace("[CPFCNPJ]", "NÂO CADASTRADO");
+                strConteudoCertidao = strConteudoCertidao.Replace("[CPFCNPJ]", "NÂO CADASTRADO");
             }
             else
-                strConteudoBoleto = strConteudoBoleto.Replace("[CPFCNPJ]", (certidao.CPFCNPJ.Length >= 14) ? Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"00\.000\.000\/0000\-00") : Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"000\.000\.000\-00"));
+                strConteudoCertidao = strConteudoCertidao.Replace("[CPFCNPJ]", (certidao.CPFCNPJ.Length >= 14) ? Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"00\.000\.000\/0000\-00") : Convert.ToUInt64(certidao.CPFCNPJ).ToString(@"000\.000\.000\-00"));
 
             // The labels depend on the length of CPFCNPJ; a blank one gets CPF and Contribuinte.
-            strConteudoBoleto =
-            strConteudoBoleto
+            strConteudoCertidao =
+            strConteudoCertidao
             .Replace("[LABELCPFCNPJ]", (certidao.CPFCNPJ?.Length >= 14) ? "CNPJ" : "CPF")
             .Replace("[LABELNOMERAZAO]", (certidao.CPFCNPJ?.Length >= 14) ? "Razão Social" : "Contribuinte")
             .Replace("[NOMERAZAO]", certidao.Nome.ToString())
@@ -135,23 +135,23 @@ namespace GalleRex.GalleRex.Data
             // A new GUID per call is both the printed authenticator and the QR payload.
             string Autenticador = Guid.NewGuid().ToString().ToUpper();
 
-            strConteudoBoleto = strConteudoBoleto.Replace("[AUTENTICADOR]", Autenticador);
-            strConteudoBoleto = strConteudoBoleto.Replace("[SEQUENCIA]", 1.ToString().PadLeft(6, '0'));
-            strConteudoBoleto = strConteudoBoleto.Replace("[CIDADE]", certidao.CidadeCliente.ToString());
-            strConteudoBoleto = strConteudoBoleto.Replace("[ESTADO]", certidao.EstadoCliente.ToString());
-            strConteudoBoleto = strConteudoBoleto.Replace("[DATAEMISSAO]", DateTime.Now.ToLongDateString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[AUTENTICADOR]", Autenticador);
+            strConteudoCertidao = strConteudoCertidao.Replace("[SEQUENCIA]", 1.ToString().PadLeft(6, '0'));
+            strConteudoCertidao = strConteudoCertidao.Replace("[CIDADE]", certidao.CidadeCliente.ToString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[ESTADO]", certidao.EstadoCliente.ToString());
+            strConteudoCertidao = strConteudoCertidao.Replace("[DATAEMISSAO]", DateTime.Now.ToLongDateString());
             // This repeats the earlier [SETORTRIBUTARIO] replacement and has no effect once the
             // first one has run.
-            strConteudoBoleto = strConteudoBoleto.Replace("[SETORTRIBUTARIO]", string.IsNullOrWhiteSpace(certidao.SetorTributario) ? "TRIBUTOS" : certidao.SetorTributario);
+            strConteudoCertidao = strConteudoCertidao.Replace("[SETORTRIBUTARIO]", string.IsNullOrWhiteSpace(certidao.SetorTributario) ? "TRIBUTOS" : certidao.SetorTributario);
 
             var qrCodeData = new QRCodeData(Autenticador);
             var qrCode = new SvgQRCode(qrCodeData);
             var codigoQRCode = qrCode.Create(128);
-            strConteudoBoleto = strConteudoBoleto.Replace("[QRCODE]", codigoQRCode);
+            strConteudoCertidao = strConteudoCertidao.Replace("[QRCODE]", codigoQRCode);
 
             HtmlDocument doc = new HtmlDocument();
 
-            doc.LoadHtml(strConteudoBoleto);
+            doc.LoadHtml(strConteudoCertidao);
 
             certidao.Documento.Tipo = FENRIDEXTipoDocumento.HTML;
             certidao.Documento.HTML = doc.ParsedText;

@@ -2,6 +2,7 @@ using GalleRex.GalleRex.Data;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using GarbeTix.ZalvaBex;
 
 namespace GalleRex.Controllers
 {
@@ -19,7 +20,7 @@ namespace GalleRex.Controllers
                 Codigo = 1,
                 Descricao = "Requisições por GET não são aceitas!"
             })
-            { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
 
         [Authorize("Bearer")]
@@ -37,7 +38,7 @@ namespace GalleRex.Controllers
                     Codigo = 1,
                     Descricao = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição."
                 })
-                { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+                { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
             }
 
             var certidao = certidaoAtividadeDAO.EmitirCertidaoBaixaAtividade(valores.CpfCnpj, valores.TipoRetorno);
@@ -45,9 +46,9 @@ namespace GalleRex.Controllers
             // A null DAO result answers 204 with an empty object as the body, and any result
             // answers 201, even an empty list.
             if (certidao == null)
-                return new JsonResult(new Models.GuiasIPTU()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new Models.GuiasIPTU()) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS, ContentType = "application/json; charset=utf-8" };
             else
-                return new JsonResult(certidao) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(certidao) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO, ContentType = "application/json; charset=utf-8" };
         }
 
         public class EntradaDados

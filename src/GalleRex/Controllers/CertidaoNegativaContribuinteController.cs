@@ -3,6 +3,7 @@ using GalleRex.GalleRex.Models;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using GarbeTix.ZalvaBex;
 
 namespace GalleRex.Controllers
 {
@@ -21,7 +22,7 @@ namespace GalleRex.Controllers
                 Codigo = 1,
                 Descricao = "Requisições por GET não são aceitas!"
             })
-            { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
 
         [Authorize("Bearer")]
@@ -39,7 +40,7 @@ namespace GalleRex.Controllers
                     Codigo = 1,
                     Descricao = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição."
                 })
-                { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+                { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
             }
 
             // A null TipoRetorno is passed through and the DAO takes its default.
@@ -48,9 +49,9 @@ namespace GalleRex.Controllers
             // A null result (missing client or method configuration) maps to 204. An empty list
             // still returns 201.
             if (certidao == null)
-                return new JsonResult(new CertidaoNegativaContribuinte()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new CertidaoNegativaContribuinte()) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS, ContentType = "application/json; charset=utf-8" };
             else
-                return new JsonResult(certidao) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(certidao) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO, ContentType = "application/json; charset=utf-8" };
         }
 
         public class EntradaDados

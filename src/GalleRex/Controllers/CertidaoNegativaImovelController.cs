@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using GalleRex.GalleRex.Data;
 using GalleRex.GalleRex.Models;
+using GarbeTix.ZalvaBex;
 using GarbeTix.ZalvaBex.Data;
 using System.Security.Claims;
 
@@ -19,7 +20,7 @@ namespace GalleRex.Controllers
         [HttpGet]
         public JsonResult Get()
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
         // POST: VELMERIX/api/v1/CertidaoNegativaImovel
         [Authorize(AuthenticationSchemes = JwtBearerDefaults.AuthenticationScheme)]
@@ -30,7 +31,7 @@ namespace GalleRex.Controllers
             // can reach the database.
             if (string.IsNullOrWhiteSpace(valores.Referencia))
             {
-                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" }; 
+                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" }; 
 
             }
 
@@ -40,11 +41,11 @@ namespace GalleRex.Controllers
             // body.
             if (listaCertidoes == null)
             {
-                return new JsonResult(new CertidaoNegativaImovel()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new CertidaoNegativaImovel()) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS, ContentType = "application/json; charset=utf-8" };
             }
 
             // Results come back with status 201 rather than 200; clients may test for that code.
-            return new JsonResult(listaCertidoes) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(listaCertidoes) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO, ContentType = "application/json; charset=utf-8" };
 
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using GarbeTix.ZalvaBex;
 using GarbeTix.ZalvaBex.Data;
 using Microsoft.AspNetCore.Hosting;
 using GarbeTix.ZalvaBex.Models;
@@ -13,7 +14,7 @@ namespace GalleRex.Controllers
         [HttpGet]
         public JsonResult Get()
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
 
         // POST: VELMERIX/api/v1/InformacaoServicos

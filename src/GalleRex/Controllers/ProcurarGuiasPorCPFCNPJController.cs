@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using GalleRex.GalleRex.Data;
 using GalleRex.Models;
+using GarbeTix.ZalvaBex;
 using GarbeTix.ZalvaBex.Data;
 using System.Security.Claims;
 
@@ -15,13 +16,13 @@ namespace GalleRex.Controllers
         [HttpGet]
         public JsonResult Get()
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
         
         [HttpGet("{id}")]
         public JsonResult Get(int? id)
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
         // POST: VELMERIX/api/v1/ProcurarGuiasPorCPFCNPJ
         [Authorize(AuthenticationSchemes = JwtBearerDefaults.AuthenticationScheme)]
@@ -31,7 +32,7 @@ namespace GalleRex.Controllers
             // Blank document numbers are refused, so the DAO always receives a non-empty value.
             if (string.IsNullOrWhiteSpace(valores.cpfcnpj))
             {
-                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
 
             }
 
@@ -43,11 +44,11 @@ namespace GalleRex.Controllers
             {
                 // A 204 response drops its body, so callers see no content rather than an empty
                 // slip.
-                return new JsonResult(new GuiasIPTU()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new GuiasIPTU()) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS, ContentType = "application/json; charset=utf-8" };
             }
 
             // Success is reported as 201 here, the same code as the other lookup controllers use.
-            return new JsonResult(listaGuiasIPTU) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(listaGuiasIPTU) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO, ContentType = "application/json; charset=utf-8" };
 
         }
 

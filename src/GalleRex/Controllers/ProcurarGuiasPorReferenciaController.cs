@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using GalleRex.GalleRex.Data;
 using GalleRex.Models;
+using GarbeTix.ZalvaBex;
 using GarbeTix.ZalvaBex.Data;
 using System.Security.Claims;
 
@@ -15,12 +16,12 @@ namespace GalleRex.Controllers
         [HttpGet]
         public JsonResult Get()
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
         [HttpGet("{id}")]
         public JsonResult Get(int? id)
         {
-            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(new { erroCodigo = 1, mensagem = "Requisições por GET não são aceitas!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
         }
         // POST: VELMERIX/api/v1/ProcurarGuiasPorReferencia
         [Authorize(AuthenticationSchemes = JwtBearerDefaults.AuthenticationScheme)]
@@ -31,7 +32,7 @@ namespace GalleRex.Controllers
             // such as "12a" or "99999999999", gets a 400 instead of a parse exception.
             if (string.IsNullOrWhiteSpace(valores.referencia) || !int.TryParse(valores.referencia, out int referencia))
             {
-                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar Parametros. Procura Geral não é permitida para sua Instituição." }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
 
             }
 
@@ -40,10 +41,10 @@ namespace GalleRex.Controllers
             if (listaGuiasIPTU == null)
             {
                 // A null result maps to 204 and its body is not delivered.
-                return new JsonResult(new GuiasIPTU()) { StatusCode = 204, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new GuiasIPTU()) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SEM_REGISTROS, ContentType = "application/json; charset=utf-8" };
             }
 
-            return new JsonResult(listaGuiasIPTU) { StatusCode = 201, ContentType = "application/json; charset=utf-8" };
+            return new JsonResult(listaGuiasIPTU) { StatusCode = FENRIDEXWebServices.CodigoRetorno.SUCESSO, ContentType = "application/json; charset=utf-8" };
 
         }
 

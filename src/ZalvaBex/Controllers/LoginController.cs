@@ -27,21 +27,21 @@ namespace ZalvaBex.Controllers
         {
             if (string.IsNullOrWhiteSpace(usuario.UserID))
             {
-                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar o UserID e a AccessKey." }) { StatusCode = 400, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new { erroCodigo = 1, mensagem = "É necessário Informar o UserID e a AccessKey." }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.INVALIDO, ContentType = "application/json; charset=utf-8" };
             }
 
             FENRIDEXUsuarios usuarioBase = usuariosDAO.Find(usuario.UserID);
 
             if (usuarioBase == null || usuarioBase.AccessKey != usuario.AccessKey)
             {
-                return new JsonResult(new { Autenticado = false, Mensagem = "Usuário ou chave de acesso inválidos!" }) { StatusCode = 401, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new { Autenticado = false, Mensagem = "Usuário ou chave de acesso inválidos!" }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.NAO_AUTENTICADO, ContentType = "application/json; charset=utf-8" };
             }
 
             FENRIDEXAcessos acesso = fenridexAcessosDAO.VerificarAcesso(fenridexAcessosDAO, FENRIDEXAcessos.FENRIDEXAcessoTipoObjeto.Usuarios, usuarioBase.Id);
 
             if (!acesso.Autenticado)
             {
-                return new JsonResult(new { Autenticado = false, acesso.Mensagem }) { StatusCode = 401, ContentType = "application/json; charset=utf-8" };
+                return new JsonResult(new { Autenticado = false, acesso.Mensagem }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.NAO_AUTENTICADO, ContentType = "application/json; charset=utf-8" };
             }
 
             ClaimsIdentity identity = new ClaimsIdentity(new GenericIdentity(usuarioBase.UserID, "Login"),
@@ -68,7 +68,7 @@ namespace ZalvaBex.Controllers
                 Expiracao = expiracao.ToString("yyyy-MM-dd HH:mm:ss"),
                 TokenAcesso = handler.WriteToken(securityToken),
                 acesso.Mensagem
-            }) { StatusCode = 200, ContentType = "application/json; charset=utf-8" };
+            }) { StatusCode = FENRIDEXWebServices.CodigoRetorno.OK, ContentType = "application/json; charset=utf-8" };
         }
     }
 }
